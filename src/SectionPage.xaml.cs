@@ -57,7 +57,7 @@ namespace MelnoRel.Views
                 return;
             // Requests the next page when the second-to-last item appears, so loading starts
             // before the user reaches the end.
-            if (item.Equals(articles[articles.Count - 2]))
+            if (item.Equals(articles[articles.Count - 2]) && ViewModel.CanLoadMore && !ViewModel.IsBusy && !ViewModel.IsPullToRefreshBusy)
             {
                 this.ViewModel.PageIndex++;
                 ViewModel.LoadMoreCommand.Execute(null);

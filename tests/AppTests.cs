@@ -75,7 +75,9 @@ public class AppTests
     public void PagingStopsAtTheEndOfTheFeed()
     {
         Appear();
+        ((IListViewController)list).SendCellAppearing(list.TemplatedItems[1]);
         Scroll(5);
+        Assert.Equal(2, ViewModel.PageIndex);
         Assert.Equal("Market opens early", Titles()[3]);
         Scroll(5);
         Until(() => !ViewModel.CanLoadMore && !ViewModel.IsBusy);
@@ -90,9 +92,11 @@ public class AppTests
         Scroll(5);
         ((IListViewController)list).SendRefreshing();
         Assert.True(list.IsRefreshing);
+        ((IListViewController)list).SendCellAppearing(list.TemplatedItems[3]);
         Until(() => !list.IsRefreshing);
         Assert.Equal(PageOne, Titles());
         Scroll(5);
+        Assert.Equal(2, ViewModel.PageIndex);
     }
 
     [Fact]
