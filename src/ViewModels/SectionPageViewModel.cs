@@ -50,8 +50,6 @@ namespace MelnoRel.ViewModels
             });
             LoadMoreCommand = new Command(async () =>
             {
-                if (!CanLoadMore)
-                    return;
                 IsBusy = true;
                 await LoadPage(replace: false);
                 IsBusy = false;
